@@ -148,6 +148,31 @@ public class EvdelixSonyNSRVideoClass : global::PririLia._DEvdelixSonyNSRVideo, 
     [global::System.Runtime.InteropServices.DispId(16)]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig | global::System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
     public virtual extern bool PlaybackSpeed(float speed);
+
+    public virtual extern event global::PririLia._DEvdelixSonyNSRVideoEvents_NewFrameEventHandler NewFrame;
+}
+
+/// <summary>
+/// The coclass interface: what managed code holds for the control, its methods and its NewFrame
+/// event together.
+/// </summary>
+[global::System.Runtime.InteropServices.ComImport]
+[global::System.Runtime.InteropServices.Guid("1CB02B18-6BDF-41DF-9876-70E374D1C772")]
+[global::System.Runtime.InteropServices.CoClass(typeof(global::PririLia.EvdelixSonyNSRVideoClass))]
+public interface EvdelixSonyNSRVideo : global::PririLia._DEvdelixSonyNSRVideo, global::PririLia._DEvdelixSonyNSRVideoEvents_Event
+{
+}
+
+/// <summary>
+/// The managed events interface; the event provider connects its handlers to the control's
+/// connection point for _DEvdelixSonyNSRVideoEvents.
+/// </summary>
+[global::System.Runtime.InteropServices.ComEventInterface(typeof(global::PririLia._DEvdelixSonyNSRVideoEvents), typeof(global::PririLia._DEvdelixSonyNSRVideoEvents_EventProvider))]
+[global::System.Runtime.InteropServices.TypeLibType(global::System.Runtime.InteropServices.TypeLibTypeFlags.FHidden)]
+[global::System.Runtime.InteropServices.ComVisible(false)]
+public interface _DEvdelixSonyNSRVideoEvents_Event
+{
+    event global::PririLia._DEvdelixSonyNSRVideoEvents_NewFrameEventHandler NewFrame;
 }
 
 public enum PTZ_COMMAND

@@ -93,6 +93,13 @@ namespace PririLia
 				Monitor.Exit(this);
 			}
 		}
+
+		// C# cannot let add_NewFrame and remove_NewFrame implement the event, so the event forwards to them.
+		event _DEvdelixSonyNSRVideoEvents_NewFrameEventHandler _DEvdelixSonyNSRVideoEvents_Event.NewFrame
+		{
+			add { add_NewFrame(value); }
+			remove { remove_NewFrame(value); }
+		}
 		#endregion
 
 		#region Helper Functions

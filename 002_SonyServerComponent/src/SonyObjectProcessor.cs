@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Threading;
 using System.Xml;
 using System.Diagnostics;
+using static SonyServerComponent.SonyServerComponent;
 using SoftwareHouse.CrossFire.Common.VideoObjects;
 using SoftwareHouse.CrossFire.Common.DataServiceLayer;
 using SoftwareHouse.CrossFire.Server.VideoServerComponent;

@@ -1,7 +1,7 @@
 #region Using directives
 
 using System;
-using SoftwareHouse.SonyObjects;
+using SonyObjects;
 using SoftwareHouse.CrossFire.Server.VideoServerComponent;
 using SoftwareHouse.CrossFire.Common.Objects.System;
 using System.Globalization;

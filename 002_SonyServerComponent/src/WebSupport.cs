@@ -4,6 +4,7 @@ using System.Net;
 using System.IO;
 using System.Threading;
 using System.Diagnostics;
+using static SonyServerComponent.SonyServerComponent;
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Xml;

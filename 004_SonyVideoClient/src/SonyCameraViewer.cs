@@ -68,7 +68,21 @@ namespace SonyVideoClient
             // Tracks which of the three video controls is shown; it starts as the live control.
             this.videoControlName = this.axKapSonyNSRVideolive2.Name;
             this.ParentChanged += new System.EventHandler(this.SonyCameraViewer_ParentChanged);       
-           
+            this.Load += new System.EventHandler(this.SonyCameraViewer_Load);
+        }
+
+        /// <summary>
+        /// Resolves the camera's server by ServerID and connects to it, as the editor does, so that
+        /// live video and recorded searches have a camera and a handle.
+        /// </summary>
+        private void SonyCameraViewer_Load(object sender, EventArgs e)
+        {
+            _camera = this.DataObject as VideoCamera;
+            _server = ClientServerConnection.Instance.FindObject(typeof(SonyObjects.SonyServer), _camera.ServerID) as VideoServer;
+            if (_server != null)
+            {
+                _result = _info.GetResult(_server.IPAddress, _server.RemotePort);
+            }
         }
 
         void SonyCameraViewer_ParentChanged(object sender, EventArgs e)

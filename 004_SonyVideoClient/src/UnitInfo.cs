@@ -76,9 +76,9 @@ namespace SonyVideoClient
             // Uses the connection number from the last GetResult call, so connect first; before
             // any connect it is 0.
             int camera_count =  this.axKapSonyNSRVideo1.GetNumberOfCameras(_result);
-            // Camera numbers run from 1 to camera_count inclusive; a count of zero or less gives
-            // an empty list.
-            for (int i = 1; i <= camera_count; i++)
+            // Camera indexes run from 0 to camera_count - 1; a count of zero or less gives an
+            // empty list.
+            for (int i = 0; i < camera_count; i++)
             {
                 string chanel = "";
                 string caption = "";

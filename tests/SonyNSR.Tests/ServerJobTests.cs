@@ -1,0 +1,166 @@
+using System;
+using System.Linq;
+using Nsr;
+using SoftwareHouse.CrossFire.Common.Objects;
+using SoftwareHouse.CrossFire.Common.VideoObjectDefinitions;
+using SonyObjects;
+using SonyServerComponent;
+using Xunit;
+using static SonyNSR.Tests.Support;
+
+namespace SonyNSR.Tests
+{
+	/// <summary>
+	/// The server plug-in's jobs, run as the host runs them against the recorder stand-in.
+	/// </summary>
+	public sealed class ServerJobTests : IDisposable
+	{
+		private readonly string _address = NewAddress();
+		private readonly NsrRecorder _recorder;
+		private readonly SonyServer _server;
+		private readonly SonyCamera _lobby;
+		private readonly SonyCamera _door;
+		private readonly SonyServerComponent.SonyServerComponent _component = new SonyServerComponent.SonyServerComponent();
+
+		public ServerJobTests()
+		{
+			_recorder = StartRecorder(_address);
+			_server = StoreServer(_address, _recorder.Port);
+			ScheduleItem schedule = StoreSchedule(true);
+			_lobby = StoreCamera(_server, 1, "Lobby " + _address, schedule);
+			_door = StoreCamera(_server, 2, "Door " + _address, schedule);
+		}
+
+		public void Dispose()
+		{
+			if (_component.VideoPorcessor != null)
+			{
+				_component.VideoPorcessor.Shutdown();
+			}
+			_recorder.Stop();
+		}
+
+		private void ConnectUntilOnline()
+		{
+			_component.Connect();
+			Assert.True(WaitFor(() => Stored(_server).Online), "server online");
+		}
+
+		private string VideoLoss(int camera, int state)
+		{
+			return string.Format("<iobox servername=\"{0}\" id=\"1\" name=\"[ System IO-Box ]\"><pin number=\"32667\" name=\"System Alert\" type=\"sys\" state=\"{1}\" rawdata=\"{2}\"/></iobox>", _address, state, camera << 8);
+		}
+
+		private string Motion(SonyCamera camera, int state)
+		{
+			return string.Format("<iobox servername=\"{0}\" id=\"2\" name=\"{1}\"><pin number=\"3\" name=\"VMD (Camera)\" type=\"vmd\" state=\"{2}\"/></iobox>", _address, camera.Name, state);
+		}
+
+		private bool Journaled(JournalLogNetVideoActivityCode code, SonyCamera camera)
+		{
+			return _component.VideoPorcessor.Journal.Any(entry => entry.Code == (int)code && entry.CameraName == camera.Name);
+		}
+
+		[Fact]
+		public void ConnectInstallsTheProcessorAndTheHostStartsIt()
+		{
+			_component.Connect();
+
+			Assert.IsType<SonyObjectProcessor>(_component.VideoPorcessor);
+			Assert.True(WaitFor(() => Stored(_server).Online));
+		}
+
+		[Fact]
+		public void FirstPollSignsInAndKeepsTheAlarmStreamOpen()
+		{
+			ConnectUntilOnline();
+
+			_recorder.SendAlarm(VideoLoss(2, 1));
+
+			Assert.True(WaitFor(() => Stored(_door).Videoloss));
+		}
+
+		[Fact]
+		public void AlarmStreamSetsVideoLossMotionAndAnalytics()
+		{
+			ConnectUntilOnline();
+
+			_recorder.SendAlarm(VideoLoss(2, 1));
+			Assert.True(WaitFor(() => Stored(_door).Videoloss && Journaled(JournalLogNetVideoActivityCode.NetVideoCameraVideoLossEnable, _door)));
+			_recorder.SendAlarm(VideoLoss(2, 0));
+			Assert.True(WaitFor(() => !Stored(_door).Videoloss && Journaled(JournalLogNetVideoActivityCode.NetVideoCameraVideoLossDisable, _door)));
+
+			_recorder.SendAlarm(Motion(_lobby, 1));
+			Assert.True(WaitFor(() => Stored(_lobby).VideoCameraAlarm == VideoCameraAlarm.Alarm && Journaled(JournalLogNetVideoActivityCode.NetVideoCameraMotionAlarm, _lobby)));
+			_recorder.SendAlarm(Motion(_lobby, 0));
+			Assert.True(WaitFor(() => Stored(_lobby).VideoCameraAlarm == VideoCameraAlarm.Normal && Journaled(JournalLogNetVideoActivityCode.NetVideoCameraMotionAlarmCancelled, _lobby)));
+
+			_recorder.SendAlarm(string.Format("<iobox servername=\"{0} - Package01\" id=\"9\" name=\"[ VMF IO-Box ]\"><pin number=\"5\" name=\"{0} - Package01\" type=\"vmf\" state=\"1\"/></iobox>", _door.Name));
+			Assert.True(WaitFor(() => Stored(_door).VideoCameraAlarm == VideoCameraAlarm.AnalyticsAlarm && Journaled(JournalLogNetVideoActivityCode.NetVideoCameraAnalyticsAlarm, _door)));
+		}
+
+		[Fact]
+		public void CameraPresetReachesTheRecorderOneLower()
+		{
+			_component.Connect();
+
+			_component.VideoPorcessor.CallCameraPreset(Stored(_door), 3);
+
+			Assert.Contains("preset camera=2 preset=2", _recorder.Commands);
+		}
+
+		[Fact]
+		public void OfflineServerKeepsItsVideoLostCamerasMarked()
+		{
+			ConnectUntilOnline();
+			_recorder.SendAlarm(Motion(_lobby, 1));
+			_recorder.SendAlarm(VideoLoss(2, 1));
+			Assert.True(WaitFor(() => Stored(_door).Videoloss && Stored(_lobby).VideoCameraAlarm == VideoCameraAlarm.Alarm));
+
+			_recorder.Stop();
+
+			Assert.True(WaitFor(() => !Stored(_server).Online, 20), "server offline");
+			Assert.True(Stored(_door).Videoloss);
+			Assert.Equal(VideoCameraAlarm.Normal, Stored(_lobby).VideoCameraAlarm);
+		}
+
+		[Fact]
+		public void ShutdownStopsAlarmHandling()
+		{
+			ConnectUntilOnline();
+
+			_component.VideoPorcessor.Shutdown();
+			_recorder.SendAlarm(VideoLoss(2, 1));
+
+			Pump(1.5);
+			Assert.False(Stored(_door).Videoloss);
+			Assert.Empty(_component.VideoPorcessor.Journal);
+		}
+
+		[Fact]
+		public void WrongPasswordNeverBringsTheServerOnline()
+		{
+			SonyServer server = Stored(_server);
+			server.Password = "wrong";
+			SoftwareHouse.CrossFire.Common.ClientInterfaceLayer.ClientServerConnection.Instance.PersistObject(server);
+			_component.Connect();
+
+			_recorder.SendAlarm(VideoLoss(2, 1));
+
+			Pump(3);
+			Assert.False(Stored(_server).Online);
+			Assert.False(Stored(_door).Videoloss);
+		}
+
+		[Fact]
+		public void UnreachableRecorderLeavesTheServerOffline()
+		{
+			_recorder.Stop();
+
+			_component.Connect();
+
+			Pump(3);
+			Assert.False(Stored(_server).Online);
+		}
+	}
+}
