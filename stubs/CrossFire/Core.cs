@@ -30,10 +30,12 @@ namespace SoftwareHouse.CrossFire.Common.Core
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ClassDescriptionAttribute : Attribute
+	/// <summary>
+	/// Names a string resource of the assembly of ResourceType.
+	/// </summary>
+	public abstract class ResourceTextAttribute : Attribute
 	{
-		public ClassDescriptionAttribute(Type resourceType, string resourceName)
+		protected ResourceTextAttribute(Type resourceType, string resourceName)
 		{
 			ResourceType = resourceType;
 			ResourceName = resourceName;
@@ -41,21 +43,23 @@ namespace SoftwareHouse.CrossFire.Common.Core
 
 		public Type ResourceType { get; private set; }
 		public string ResourceName { get; private set; }
-		public string Description { get { return ResourceText.Find(ResourceType, ResourceName); } }
+		protected string Resolve() { return ResourceText.Find(ResourceType, ResourceName); }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ClassDescriptionAttribute : ResourceTextAttribute
+	{
+		public ClassDescriptionAttribute(Type resourceType, string resourceName) : base(resourceType, resourceName) { }
+
+		public string Description { get { return Resolve(); } }
 	}
 
 	[AttributeUsage(AttributeTargets.Property)]
-	public sealed class ToolTipTextAttribute : Attribute
+	public sealed class ToolTipTextAttribute : ResourceTextAttribute
 	{
-		public ToolTipTextAttribute(Type resourceType, string resourceName)
-		{
-			ResourceType = resourceType;
-			ResourceName = resourceName;
-		}
+		public ToolTipTextAttribute(Type resourceType, string resourceName) : base(resourceType, resourceName) { }
 
-		public Type ResourceType { get; private set; }
-		public string ResourceName { get; private set; }
-		public string Text { get { return ResourceText.Find(ResourceType, ResourceName); } }
+		public string Text { get { return Resolve(); } }
 	}
 
 	/// <summary>

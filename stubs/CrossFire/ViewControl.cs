@@ -63,7 +63,9 @@ namespace SoftwareHouse.CrossFire.Client.VideoClientComponents
 			toolStripButtonEmailSnapShot.Click += (sender, e) => _statusLabel.Text = "E-mail snapshot: " + OnEmailSnapShot();
 			statusStrip.Items.Add(_statusLabel);
 
-			_startPicker.Value = DateTime.Now.AddMinutes(-10);
+			DateTime now = DateTime.Now;
+			_endPicker.Value = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
+			_startPicker.Value = _endPicker.Value.AddMinutes(-10);
 			timeRange.Controls.AddRange(new Control[] { _startPicker, _endPicker, _retrieveButton });
 			_retrieveButton.Click += (sender, e) => OnRetrieveVideo(_startPicker.Value, _endPicker.Value);
 			rateDropDown.Items.AddRange(new object[] { "0.5x", "1x", "2x", "3x", "4x" });
