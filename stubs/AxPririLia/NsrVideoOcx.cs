@@ -51,6 +51,7 @@ namespace AxPririLia
 		{
 			_host = host;
 			_host.Paint += new PaintEventHandler(Paint);
+			_host.Disposed += (sender, e) => _timer.Dispose();
 			_timer.Interval = 250;
 			_timer.Tick += new EventHandler(Tick);
 			Show();

@@ -80,7 +80,17 @@ namespace SoftwareHouse.CrossFire.Server.VideoServerComponent
 			do
 			{
 				VideoServer server = (VideoServer)ClientServerConnection.Instance.FindObject(_serverType, objectID);
-				bool online = DoServerPoll(server);
+				bool online;
+				try
+				{
+					online = DoServerPoll(server);
+				}
+				catch (Exception e)
+				{
+					// A poll that throws counts as no answer from the server.
+					Console.WriteLine("poll of {0} failed: {1}", server.Name, e.Message);
+					online = false;
+				}
 				if (online != server.Online)
 				{
 					ClientServerConnection.Instance.UpdateObject(server.ObjectKey, new string[] { "Online" }, new object[] { online });

@@ -71,13 +71,15 @@ namespace SonyNSR.Tests
 		}
 
 		[Fact]
-		public void FirstPollSignsInAndKeepsTheAlarmStreamOpen()
+		public void LaterPollsSignInAgainAndTheFirstPollsStreamStaysOpen()
 		{
 			ConnectUntilOnline();
 
+			Pump(_server.PollPeriod + 2);
 			_recorder.SendAlarm(VideoLoss(2, 1));
 
 			Assert.True(WaitFor(() => Stored(_door).Videoloss));
+			Assert.True(Stored(_server).Online);
 		}
 
 		[Fact]
