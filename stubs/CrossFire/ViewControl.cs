@@ -60,7 +60,11 @@ namespace SoftwareHouse.CrossFire.Client.VideoClientComponents
 			toolStripButtonRetrieveVideo.CheckedChanged += new EventHandler(toolStripButtonRetrieveVideo_CheckedChanged);
 			toolStripButtonRefresh.Click += (sender, e) => OnLive();
 			toolStripButtonSnapshot.Click += (sender, e) => OnSnapshot();
-			toolStripButtonEmailSnapShot.Click += (sender, e) => _statusLabel.Text = "E-mail snapshot: " + OnEmailSnapShot();
+			toolStripButtonEmailSnapShot.Click += (sender, e) =>
+			{
+				_statusLabel.Text = "E-mail snapshot: " + OnEmailSnapShot();
+				statusStrip.Visible = true;
+			};
 			statusStrip.Items.Add(_statusLabel);
 
 			DateTime now = DateTime.Now;
