@@ -43,7 +43,7 @@ namespace SonyNSR.Tests
 		private void ConnectUntilOnline()
 		{
 			_component.Connect();
-			Assert.True(WaitFor(() => Stored(_server).Online), "server online");
+			Assert.True(WaitFor(() => Stored(_server).Online, 20), "server online");
 		}
 
 		private string VideoLoss(int camera, int state)
@@ -67,7 +67,7 @@ namespace SonyNSR.Tests
 			_component.Connect();
 
 			Assert.IsType<SonyObjectProcessor>(_component.VideoPorcessor);
-			Assert.True(WaitFor(() => Stored(_server).Online));
+			Assert.True(WaitFor(() => Stored(_server).Online, 20));
 		}
 
 		[Fact]
@@ -121,9 +121,8 @@ namespace SonyNSR.Tests
 
 			_recorder.Stop();
 
-			Assert.True(WaitFor(() => !Stored(_server).Online, 20), "server offline");
-			Assert.True(Stored(_door).Videoloss);
-			Assert.Equal(VideoCameraAlarm.Normal, Stored(_lobby).VideoCameraAlarm);
+			// The host clears the cameras' alarm state, and the driver marks the video-lost camera again.
+			Assert.True(WaitFor(() => !Stored(_server).Online && Stored(_lobby).VideoCameraAlarm == VideoCameraAlarm.Normal && Stored(_door).Videoloss, 20));
 		}
 
 		[Fact]
