@@ -58,7 +58,13 @@ namespace Example
 				camera.Container.Add(new ActionItem { PropertyName = "VideoCameraAlarm", PropertyValue = "2", ScheduleID = schedule.ObjectID });
 				store.PersistObject(camera);
 			}
-			store.ObjectChanged += (changed, names) => Console.WriteLine("{0} ({1}): {2}", changed.ObjectKey, changed.Name, string.Join(", ", names.Select(name => name + " = " + changed[name])));
+			store.ObjectChanged += (changed, names) =>
+			{
+				if (names.Length > 0)
+				{
+					Console.WriteLine("{0} ({1}): {2}", changed.ObjectKey, changed.Name, string.Join(", ", names.Select(name => name + " = " + changed[name])));
+				}
+			};
 			Trace.Listeners.Add(new LineTraceListener());
 
 			SonyServerComponent.SonyServerComponent component = new SonyServerComponent.SonyServerComponent();

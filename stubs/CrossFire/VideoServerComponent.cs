@@ -3,6 +3,7 @@
 // for camera presets and keeps the journal.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using SoftwareHouse.CrossFire.Common.ClientInterfaceLayer;
 using SoftwareHouse.CrossFire.Common.Objects.System;
@@ -43,21 +44,22 @@ namespace SoftwareHouse.CrossFire.Server.VideoServerComponent
 		}
 
 		/// <summary>
-		/// Polls each enabled server of the server type on a thread of its own.
+		/// Polls each enabled server of the server type, one at a time on a thread of the host's.
 		/// </summary>
 		public virtual void Start()
 		{
 			_stopped.Reset();
+			Dictionary<int, DateTime> due = new Dictionary<int, DateTime>();
 			foreach (VideoServer server in (IEnumerable<object>)ClientServerConnection.Instance.FindCollection(_serverType))
 			{
 				if (server.Enabled)
 				{
-					int objectID = server.ObjectID;
-					Thread poller = new Thread(() => Poll(objectID));
-					poller.IsBackground = true;
-					poller.Start();
+					due[server.ObjectID] = DateTime.Now;
 				}
 			}
+			Thread poller = new Thread(() => Poll(due));
+			poller.IsBackground = true;
+			poller.Start();
 		}
 
 		public virtual void Shutdown()
@@ -75,33 +77,50 @@ namespace SoftwareHouse.CrossFire.Server.VideoServerComponent
 			DoCameraPreset(server, camera);
 		}
 
-		private void Poll(int objectID)
+		/// <summary>
+		/// Polls each server when its poll period has passed since its last poll.
+		/// </summary>
+		private void Poll(Dictionary<int, DateTime> due)
 		{
-			do
+			TimeSpan wait = TimeSpan.Zero;
+			while (due.Count > 0 && !_stopped.WaitOne(wait))
 			{
-				VideoServer server = (VideoServer)ClientServerConnection.Instance.FindObject(_serverType, objectID);
-				bool online;
-				try
+				foreach (int objectID in new List<int>(due.Keys))
 				{
-					online = DoServerPoll(server);
-				}
-				catch (Exception e)
-				{
-					// A poll that throws counts as no answer from the server.
-					Console.WriteLine("poll of {0} failed: {1}", server.Name, e.Message);
-					online = false;
-				}
-				if (online != server.Online)
-				{
-					ClientServerConnection.Instance.UpdateObject(server.ObjectKey, new string[] { "Online" }, new object[] { online });
-					if (!online)
+					if (DateTime.Now >= due[objectID] && !_stopped.WaitOne(0))
 					{
-						server.Online = false;
-						ResetCameraProperties(server);
+						VideoServer server = (VideoServer)ClientServerConnection.Instance.FindObject(_serverType, objectID);
+						Poll(server);
+						due[objectID] = DateTime.Now.AddSeconds(server.PollPeriod);
 					}
 				}
+				wait = due.Values.Min() - DateTime.Now;
+				wait = wait > TimeSpan.Zero ? wait : TimeSpan.Zero;
 			}
-			while (!_stopped.WaitOne(TimeSpan.FromSeconds(((VideoServer)ClientServerConnection.Instance.FindObject(_serverType, objectID)).PollPeriod)));
+		}
+
+		private void Poll(VideoServer server)
+		{
+			bool online;
+			try
+			{
+				online = DoServerPoll(server);
+			}
+			catch (Exception e)
+			{
+				// A poll that throws counts as no answer from the server.
+				Console.WriteLine("poll of {0} failed: {1}", server.Name, e.Message);
+				online = false;
+			}
+			if (online != server.Online)
+			{
+				ClientServerConnection.Instance.UpdateObject(server.ObjectKey, new string[] { "Online" }, new object[] { online });
+				if (!online)
+				{
+					server.Online = false;
+					ResetCameraProperties(server);
+				}
+			}
 		}
 
 		protected abstract bool DoServerPoll(VideoServer server);
