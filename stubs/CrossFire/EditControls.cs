@@ -158,7 +158,6 @@ namespace SoftwareHouse.CrossFire.Client.VideoClientComponents
 			set
 			{
 				_dataObject = value;
-				videoServerBindingSource.DataSource = value;
 				_descriptionLabel.Text = EditSupport.Description(value);
 				EditSupport.Bind(_toolTip, _ipAddressTextBox, "Text", value, "IPAddress");
 				EditSupport.Bind(_toolTip, _userTextBox, "Text", value, "UserID");
