@@ -235,6 +235,7 @@ namespace AxPririLia
 					_playing = false;
 				}
 				RaiseNewFrame();
+				return;
 			}
 			Show();
 		}

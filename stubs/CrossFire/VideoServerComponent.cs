@@ -117,7 +117,6 @@ namespace SoftwareHouse.CrossFire.Server.VideoServerComponent
 				ClientServerConnection.Instance.UpdateObject(server.ObjectKey, new string[] { "Online" }, new object[] { online });
 				if (!online)
 				{
-					server.Online = false;
 					ResetCameraProperties(server);
 				}
 			}
