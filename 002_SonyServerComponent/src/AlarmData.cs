@@ -68,11 +68,11 @@ namespace SonyServerComponent
 					int ii = IOPinName.IndexOf('-');
 					if (ii != -1)
 					{
-						// The name part stops one character before the dash, so "VMF-SS-PRES"
-						// gives "VM" and VMFName "SS-PRES"; this getter also overwrites ServerName
+						// The parts before and after the dash, without spaces, so "VMF-SS-PRES"
+						// gives "VMF" and VMFName "SS-PRES"; this getter also overwrites ServerName
 						// on every read.
-						ServerName = IOPinName.Substring(0, ii-1);
-						VMFName = IOPinName.Substring(ii+1, IOPinName.Length-ii-1);
+						ServerName = IOPinName.Substring(0, ii).Trim();
+						VMFName = IOPinName.Substring(ii+1, IOPinName.Length-ii-1).Trim();
 					}
 				}
 				return rc;

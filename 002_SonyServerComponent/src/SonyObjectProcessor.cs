@@ -61,8 +61,8 @@ namespace SonyServerComponent
         {
             WebSupport webRequest = null;
 
-            // One WebSupport is kept per server ObjectID and reused on later polls. Only the first
-            // poll creates it with the connection held open. Later polls turn that off.
+            // One WebSupport is kept per server ObjectID and reused on later polls until one fails.
+            // Only the poll that creates it holds the connection open. Later polls turn that off.
             if (_serverControls.ContainsKey(server.ObjectID))
             {
                 webRequest = _serverControls[server.ObjectID];
@@ -87,6 +87,14 @@ namespace SonyServerComponent
 
             bool GetXML = webRequest.Request("/iobox/status", server.IPAddress, server.RemotePort);
 
+            // After a failed poll no alarm stream is known to be open, so the next poll starts
+            // afresh and opens one.
+            if (!GetXML)
+            {
+                webRequest.HTTPData = null;
+                _serverControls.Remove(server.ObjectID);
+            }
+
             return GetXML;
         }       
 
@@ -95,6 +103,7 @@ namespace SonyServerComponent
         /// </summary>
         public override void Start()
         {
+            _stopAlerts = false;
             base.Start();
             System.Diagnostics.Trace.WriteIf(SonyTraceSwitch.TraceVerbose, string.Format(CultureInfo.InvariantCulture, "Sony driver started successfully"));
         }
@@ -117,6 +126,11 @@ namespace SonyServerComponent
 
             if (_serverControls != null)
             {
+                // The alarm streams already open pass no more data on.
+                foreach (WebSupport webSupport in _serverControls.Values)
+                {
+                    webSupport.HTTPData = null;
+                }
                 _serverControls.Clear();
             }
 
@@ -211,10 +225,9 @@ namespace SonyServerComponent
         {
             //This is used to split the package of alarms sent by the NSR. Each package consists of 100 alarms
             string xmlAlarm = main;
-            // Each line of the package is one XML alarm. The count of 100 caps the result at 100
-            // pieces, and the last piece keeps any remaining text with its line breaks. A "\r\n"
-            // pair yields an empty piece between the two characters, and those are skipped below.
-            string[] response = xmlAlarm.Split(new char[] { '\r', '\n' }, 100);
+            // Each line of the package is one XML alarm. A "\r\n" pair yields an empty piece
+            // between the two characters, and those are skipped below.
+            string[] response = xmlAlarm.Split(new char[] { '\r', '\n' });
 
             List<AlarmData> alarms = new List<AlarmData>();
 
@@ -405,6 +418,11 @@ namespace SonyServerComponent
 
                     AlarmUpdate(alarm);
                 }
+            }
+            catch (Exception e)
+            {
+                // A package that does not parse is dropped, and the stream goes on with the next.
+                System.Diagnostics.Trace.WriteIf(SonyTraceSwitch.TraceError, string.Format(CultureInfo.InvariantCulture, "HTTPData" + e.Message));
             }
             finally 
             {
@@ -668,7 +686,7 @@ namespace SonyServerComponent
             try
             {
                 //This checks for an analytics alarm.                
-                if (alarm.VMFName != null && alarm.VMFName.CompareTo(" Package01") == 0)
+                if (alarm.VMFName != null && alarm.VMFName.CompareTo("Package01") == 0)
                 {
                     Analytics(alarm);
                 }

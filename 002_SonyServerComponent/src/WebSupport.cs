@@ -1,5 +1,7 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Linq;
 using System.Net;
 using System.IO;
 using System.Threading;
@@ -103,10 +105,11 @@ namespace SonyServerComponent
                 // This first request carries no credentials; it exists only to draw a 401 whose
                 // WWW-Authenticate header holds the realm, nonce and opaque values.
                 webResponse = (HttpWebResponse)_UnauthorizedRequest.GetResponse();
+                _response = webResponse;
             }
             catch (WebException e)
             {
-                if (e.Status == WebExceptionStatus.Timeout || e.Status == WebExceptionStatus.ConnectFailure)
+                if (e.Status != WebExceptionStatus.ProtocolError)
                 {
                     Trace.WriteIf(SonyTraceSwitch.TraceVerbose, string.Format(CultureInfo.InvariantCulture, "Status of the response is {0}", e.Status));
 
@@ -127,9 +130,9 @@ namespace SonyServerComponent
                 if (_response.Headers.Keys[i].CompareTo("WWW-Authenticate") == 0)
                 {
                     auth = _response.Headers[i];
-                    // Splitting on "=" and ", " yields name/value pairs, so names sit at even
-                    // indexes; a value containing either separator shifts every later pair.
-                    values = auth.Split(new string[] { "=", ", " }, StringSplitOptions.None);
+                    // Each name and its value, quoted or not, as name/value pairs, so names sit at
+                    // even indexes; a quoted value may hold "=" or ", ".
+                    values = Regex.Matches(auth, "(?:^|, )([^=]+)=(\"[^\"]*\"|[^,]*)").Cast<Match>().SelectMany(match => new string[] { match.Groups[1].Value, match.Groups[2].Value }).ToArray();
                     string toTrim = "\"\\";
 
                     for (j = 0; j < values.Length; j += 2)
@@ -196,7 +199,7 @@ namespace SonyServerComponent
                 }
                 catch (WebException e)
                 {
-                    if (e.Status == WebExceptionStatus.Timeout || e.Status == WebExceptionStatus.ConnectFailure)
+                    if (e.Status != WebExceptionStatus.ProtocolError)
                     {
                         Trace.WriteIf(SonyTraceSwitch.TraceVerbose, string.Format(CultureInfo.InvariantCulture, "Status of the authorized response is {0}", e.Status));
                         _response = e.Response;
@@ -206,9 +209,9 @@ namespace SonyServerComponent
                     {
                         Trace.WriteIf(SonyTraceSwitch.TraceVerbose, string.Format(CultureInfo.InvariantCulture, "Status of the authorized response is {0}", e.Status));
                         _response = e.Response;
-                        // A protocol error on the signed request still reports success, so callers
-                        // cannot tell a rejected sign-in from a good one.
-                        return true;
+                        // A rejected sign-in is a failed poll.
+                        _response.Close();
+                        return false;
                     }
                 }
 
@@ -219,8 +222,9 @@ namespace SonyServerComponent
             if (KeepConnectionOpen)
             {
                 // In streaming mode the response is read asynchronously and this call blocks until
-                // the first read callback finishes.
+                // the response has come and its stream is being read, or has failed.
                 AsynchronousRequests(_AuthorizedRequest);
+                return _ResponseStream != null;
             }
             return true;
         }
@@ -233,18 +237,18 @@ namespace SonyServerComponent
                 Trace.WriteIf(SonyTraceSwitch.TraceVerbose, string.Format(CultureInfo.InvariantCulture, "Entered AsynchronousRequests"));
                 RequestState state = new RequestState();
                 state.request = request;
+                allDone.Reset();
 
                 IAsyncResult result = request.BeginGetResponse(new AsyncCallback(GetResponseCompleteCallback), state);
 
-                // With a timeout of -1 the wait never times out, so the abort path in
-                // GetResponseTimeoutCallback is not reached from here.
+                // A response that has not come within the timeout of the first request is aborted
+                // in GetResponseTimeoutCallback.
                 ThreadPool.RegisterWaitForSingleObject(result.AsyncWaitHandle,
                                                        new WaitOrTimerCallback(GetResponseTimeoutCallback),
                                                        request,
-                                                       -1,
+                                                       (PollPeriod - 5) * 1000,
                                                        true);
-                // allDone is never reset in the shown code, so after the first Set later calls
-                // return at once.
+                // GetResponseCompleteCallback sets allDone however the response ends.
                 allDone.WaitOne();
             }
         }
@@ -272,11 +276,11 @@ namespace SonyServerComponent
                 // Status codes of 300 and above end the stream here without passing any data on.
                 if ((int)(rs.response.StatusCode) >= 300)
                 {
-                    if (_ResponseStream != null)
+                    if (rs.response != null)
                     {
                         Trace.WriteIf(SonyTraceSwitch.TraceVerbose, string.Format(CultureInfo.InvariantCulture, "Response Stream is being closed"));
 
-                        _ResponseStream.Close();
+                        rs.response.Close();
                     }
                     return;
                 }
@@ -298,10 +302,10 @@ namespace SonyServerComponent
                 // If there is no data to read close the stream
                 if (_bytesToReadCount <= 0)
                 {
-                    if (_ResponseStream != null)
+                    if (rs.response != null)
                     {
                         Trace.WriteIf(SonyTraceSwitch.TraceVerbose, string.Format(CultureInfo.InvariantCulture, "Response Stream is being closed as bytresRead is <= 0"));
-                        _ResponseStream.Close();
+                        rs.response.Close();
                     }
                     return;
                 }
@@ -338,6 +342,10 @@ namespace SonyServerComponent
                     _ResponseStream.Close();
                 }
             }
+            finally
+            {
+                allDone.Set();
+            }
         }
 
         private void StreamReadReadyCallback(IAsyncResult asyncResult)
@@ -372,6 +380,11 @@ namespace SonyServerComponent
                                               new AsyncCallback(StreamReadReadyCallback),
                                               rs);
                 }
+                else
+                {
+                    // The stream has ended.
+                    rs.response.Close();
+                }
             }
             catch (XmlException e)
             {
@@ -380,11 +393,14 @@ namespace SonyServerComponent
             catch (Exception e)
             {
                 Trace.WriteIf(SonyTraceSwitch.TraceError, string.Format(CultureInfo.InvariantCulture, "StreamReadReadyCallback:" + e.Message));
+                if (_ResponseStream != null)
+                {
+                    _ResponseStream.Close();
+                }
             }
             finally
             {
-                // Set runs after every read, including failures, so the blocked
-                // AsynchronousRequests caller is released after the first chunk.
+                // Set runs after every read, including failures.
                 allDone.Set();
             }
         }

@@ -29,7 +29,7 @@ namespace SoftwareHouse.CrossFire.Server.VideoServerComponent
 	{
 		private readonly Type _serverType;
 		private readonly Type _cameraType;
-		private readonly ManualResetEvent _stopped = new ManualResetEvent(false);
+		private ManualResetEvent _stopped = new ManualResetEvent(false);
 		private readonly List<JournalEntry> _journal = new List<JournalEntry>();
 
 		protected VideoObjectProcessor(Type serverType, Type cameraType)
@@ -44,11 +44,12 @@ namespace SoftwareHouse.CrossFire.Server.VideoServerComponent
 		}
 
 		/// <summary>
-		/// Polls each enabled server of the server type, one at a time on a thread of the host's.
+		/// Polls each enabled server of the server type, one at a time on a thread of the host's,
+		/// until Shutdown; a later Start polls on a new thread.
 		/// </summary>
 		public virtual void Start()
 		{
-			_stopped.Reset();
+			ManualResetEvent stopped = _stopped = new ManualResetEvent(false);
 			Dictionary<int, DateTime> due = new Dictionary<int, DateTime>();
 			foreach (VideoServer server in (IEnumerable<object>)ClientServerConnection.Instance.FindCollection(_serverType))
 			{
@@ -57,7 +58,7 @@ namespace SoftwareHouse.CrossFire.Server.VideoServerComponent
 					due[server.ObjectID] = DateTime.Now;
 				}
 			}
-			Thread poller = new Thread(() => Poll(due));
+			Thread poller = new Thread(() => Poll(due, stopped));
 			poller.IsBackground = true;
 			poller.Start();
 		}
@@ -80,14 +81,14 @@ namespace SoftwareHouse.CrossFire.Server.VideoServerComponent
 		/// <summary>
 		/// Polls each server when its poll period has passed since its last poll.
 		/// </summary>
-		private void Poll(Dictionary<int, DateTime> due)
+		private void Poll(Dictionary<int, DateTime> due, ManualResetEvent stopped)
 		{
 			TimeSpan wait = TimeSpan.Zero;
-			while (due.Count > 0 && !_stopped.WaitOne(wait))
+			while (due.Count > 0 && !stopped.WaitOne(wait))
 			{
 				foreach (int objectID in new List<int>(due.Keys))
 				{
-					if (DateTime.Now >= due[objectID] && !_stopped.WaitOne(0))
+					if (DateTime.Now >= due[objectID] && !stopped.WaitOne(0))
 					{
 						VideoServer server = (VideoServer)ClientServerConnection.Instance.FindObject(_serverType, objectID);
 						Poll(server);

@@ -211,7 +211,7 @@ namespace Nsr
 
 		private string NewNonce()
 		{
-			string nonce = Guid.NewGuid().ToString("N");
+			string nonce = Convert.ToBase64String(Guid.NewGuid().ToByteArray());
 			lock (_nonces)
 			{
 				_nonces.Add(nonce);

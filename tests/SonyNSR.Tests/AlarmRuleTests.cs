@@ -64,19 +64,32 @@ namespace SonyNSR.Tests
 		}
 
 		[Fact]
+		public void EveryLineOfALongPackageIsRead()
+		{
+			SonyCamera last = StoreCamera(_server, 1, "Last " + _address);
+
+			_processor.HTTPData(string.Concat(Enumerable.Repeat("<heartbeat/>\r\n", 60)) + Motion("name=\"" + last.Name + "\"", 1));
+
+			Assert.Equal(VideoCameraAlarm.Alarm, Stored(last).VideoCameraAlarm);
+		}
+
+		[Fact]
 		public void OnlyVmfPinsNamedPackage01RaiseAnalytics()
 		{
 			SonyCamera first = StoreCamera(_server, 1, "First" + _address);
 			SonyCamera second = StoreCamera(_server, 2, "Second" + _address);
 			SonyCamera third = StoreCamera(_server, 3, "Third" + _address);
+			SonyCamera fourth = StoreCamera(_server, 4, "Fourth" + _address);
 
 			_processor.HTTPData(Vmf(first.Name + " - Package01", "vmf"));
 			_processor.HTTPData(Vmf(second.Name + " - Package02", "vmf"));
 			_processor.HTTPData(Vmf(third.Name + " - Package01", "VMF"));
+			_processor.HTTPData(Vmf("-Package01", "vmf") + "\r\n" + Vmf(fourth.Name + "-Package01", "vmf"));
 
 			Assert.Equal(VideoCameraAlarm.AnalyticsAlarm, Stored(first).VideoCameraAlarm);
 			Assert.Equal(VideoCameraAlarm.Normal, Stored(second).VideoCameraAlarm);
 			Assert.Equal(VideoCameraAlarm.Normal, Stored(third).VideoCameraAlarm);
+			Assert.Equal(VideoCameraAlarm.AnalyticsAlarm, Stored(fourth).VideoCameraAlarm);
 		}
 
 		[Fact]

@@ -87,6 +87,9 @@ namespace SonyNSR.Tests
 		{
 			ConnectUntilOnline();
 
+			// A package that does not parse is dropped, and the stream goes on.
+			_recorder.SendAlarm("<iobox servername=");
+			Pump(0.5);
 			_recorder.SendAlarm(VideoLoss(2, 1));
 			Assert.True(WaitFor(() => Stored(_door).Videoloss && Journaled(JournalLogNetVideoActivityCode.NetVideoCameraVideoLossEnable, _door)));
 			_recorder.SendAlarm(VideoLoss(2, 0));
@@ -112,8 +115,9 @@ namespace SonyNSR.Tests
 		}
 
 		[Fact]
-		public void OfflineServerKeepsItsVideoLostCamerasMarked()
+		public void OfflineServerKeepsItsVideoLostCamerasMarkedAndItsAlarmsFlowWhenItIsBack()
 		{
+			int port = _recorder.Port;
 			ConnectUntilOnline();
 			_recorder.SendAlarm(Motion(_lobby, 1));
 			_recorder.SendAlarm(VideoLoss(2, 1));
@@ -123,10 +127,17 @@ namespace SonyNSR.Tests
 
 			// The host clears the cameras' alarm state, and the driver marks the video-lost camera again.
 			Assert.True(WaitFor(() => !Stored(_server).Online && Stored(_lobby).VideoCameraAlarm == VideoCameraAlarm.Normal && Stored(_door).Videoloss, 20));
+
+			NsrRecorder recorder = new NsrRecorder(_address, port, "admin", "secret", new string[0]);
+			recorder.Start();
+			Assert.True(WaitFor(() => Stored(_server).Online, 20));
+			recorder.SendAlarm(Motion(_lobby, 1));
+			Assert.True(WaitFor(() => Stored(_lobby).VideoCameraAlarm == VideoCameraAlarm.Alarm));
+			recorder.Stop();
 		}
 
 		[Fact]
-		public void ShutdownStopsAlarmHandling()
+		public void ShutdownStopsAlarmHandlingUntilTheDriverStartsAgain()
 		{
 			ConnectUntilOnline();
 
@@ -136,6 +147,13 @@ namespace SonyNSR.Tests
 			Pump(1.5);
 			Assert.False(Stored(_door).Videoloss);
 			Assert.Empty(_component.VideoPorcessor.Journal);
+
+			_component.VideoPorcessor.Start();
+			Pump(2);
+			_recorder.SendAlarm(VideoLoss(2, 1));
+			Assert.True(WaitFor(() => Stored(_door).Videoloss));
+			Pump(1);
+			Assert.Single(_component.VideoPorcessor.Journal);
 		}
 
 		[Fact]
@@ -144,24 +162,48 @@ namespace SonyNSR.Tests
 			SonyServer server = Stored(_server);
 			server.Password = "wrong";
 			SoftwareHouse.CrossFire.Common.ClientInterfaceLayer.ClientServerConnection.Instance.PersistObject(server);
+			// The host polls this server's recorder after the first one.
+			string address = NewAddress();
+			NsrRecorder recorder = StartRecorder(address);
+			SonyServer other = StoreServer(address, recorder.Port);
 			_component.Connect();
 
 			_recorder.SendAlarm(VideoLoss(2, 1));
 
-			Pump(3);
+			Assert.True(WaitFor(() => Stored(other).Online, 20));
 			Assert.False(Stored(_server).Online);
 			Assert.False(Stored(_door).Videoloss);
+			recorder.Stop();
 		}
 
 		[Fact]
-		public void UnreachableRecorderLeavesTheServerOffline()
+		public void UnreachableRecorderLeavesTheServerOfflineUntilItComesUp()
 		{
+			int port = _recorder.Port;
 			_recorder.Stop();
 
 			_component.Connect();
 
 			Pump(3);
 			Assert.False(Stored(_server).Online);
+
+			NsrRecorder recorder = new NsrRecorder(_address, port, "admin", "secret", new string[0]);
+			recorder.Start();
+			Assert.True(WaitFor(() => Stored(_server).Online, 20));
+			recorder.SendAlarm(VideoLoss(2, 1));
+			Assert.True(WaitFor(() => Stored(_door).Videoloss));
+			recorder.Stop();
+		}
+
+		[Fact]
+		public void SignInTakesAPlainAnswerAndFailsOnARefusalOrNoAnswer()
+		{
+			string address = NewAddress();
+			WebSupport web = new WebSupport { Username = "admin", Password = "secret", PollPeriod = 8 };
+
+			Assert.True(web.Request("/iobox/status", address, WebServer(address, Ok, Ok)));
+			Assert.False(web.Request("/iobox/status", address, WebServer(address, Challenge, Challenge)));
+			Assert.False(web.Request("/iobox/status", address, WebServer(address, Challenge, Unanswered)));
 		}
 	}
 }
