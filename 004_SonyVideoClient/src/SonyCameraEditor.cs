@@ -58,7 +58,11 @@ namespace SonyVideoClient
         private void numberNUpDn_ValueChanged(object sender, System.EventArgs e)
         {
             int channelNo = Convert.ToInt32(this.numberNUpDn.Value);
-            this.axKapSonyNSRVideo1.StartVideo(_result, channelNo);
+            // As in Load, no preview without a server or with a handle of -1.
+            if (_result != 0 && _result != -1)
+            {
+                this.axKapSonyNSRVideo1.StartVideo(_result, channelNo);
+            }
         }
 
         

@@ -199,7 +199,7 @@ namespace SonyVideoClient
                         return;
                     }
                 }
-                this.axKapSonyNSRVideorec1.PlaybackSpeed(this.rateDropDown.SelectedIndex);
+                this.OnRateChanged(this.rateDropDown.SelectedIndex);
                
             }
             else
@@ -331,6 +331,8 @@ namespace SonyVideoClient
                 Graphics theGraphics = Graphics.FromImage(theImage);
                 theGraphics.CopyFromScreen(bounds.Left, bounds.Top, 0, 0, bounds.Size);
                 SaveSnapShot(theImage);
+                theGraphics.Dispose();
+                theImage.Dispose();
             }
         }
 
@@ -401,7 +403,7 @@ namespace SonyVideoClient
 
         /// <summary>
         /// Same mapping as OnRateChanged but with a negative sign. If the speed call throws,
-        /// _reverse is cleared.
+        /// the direction goes back to forward.
         /// </summary>
         private void reverse_Click(object sender, EventArgs e)
         {
@@ -427,6 +429,7 @@ namespace SonyVideoClient
             catch (Exception exc)
             {
                 _reverse =false;
+                _forward = true;
             }
 
         }
@@ -463,8 +466,8 @@ namespace SonyVideoClient
         protected override void OnPlay()
         {
             _Paused = false;
-            // Passes the selected index directly as the speed.
-            this.axKapSonyNSRVideorec1.PlaybackSpeed(this.rateDropDown.SelectedIndex);
+            // Plays at the selected rate in the current direction, as OnRateChanged maps it.
+            this.OnRateChanged(this.rateDropDown.SelectedIndex);
         }
 
         /// <summary>

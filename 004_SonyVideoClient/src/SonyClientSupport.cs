@@ -1,5 +1,7 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Net;
 using System.Windows.Forms;
@@ -58,10 +60,11 @@ namespace SonyVideoClient
             try
             {
                 httpResponse = (HttpWebResponse)httpRequest.GetResponse();
+                webResponse = httpResponse;
             }
             catch (WebException e)
             {
-                if (e.Status == WebExceptionStatus.Timeout || e.Status == WebExceptionStatus.ConnectFailure)
+                if (e.Status != WebExceptionStatus.ProtocolError)
                 {
                     webResponse = e.Response;
                     return false;
@@ -72,17 +75,16 @@ namespace SonyVideoClient
                 }
             }
 
-            // Only a protocol error leaves a response here; any other exception status, or a
-            // success with no challenge, reaches this loop with webResponse still null.
+            // The challenge, or an answer that needed none, reaches this loop; any other failure
+            // has returned.
             for (int i = 0; i < webResponse.Headers.Count; i++)
             {
                 if (webResponse.Headers.Keys[i].CompareTo("WWW-Authenticate") == 0)
                 {
                     string h = webResponse.Headers[i];
-                    // The header is split on both "=" and ", " so names and values alternate; a
-                    // quoted value that itself contains "=" or ", " shifts every later pair out of
-                    // step.
-                    string[] s = h.Split(new string[2] { "=", ", " }, StringSplitOptions.None);
+                    // Each name and its value, quoted or not, so names and values alternate; a
+                    // quoted value may hold "=" or ", ".
+                    string[] s = Regex.Matches(h, "(?:^|, )([^=]+)=(\"[^\"]*\"|[^,]*)").Cast<Match>().SelectMany(match => new string[] { match.Groups[1].Value, match.Groups[2].Value }).ToArray();
                     string dotCheck = @"""\";
                     for (int j = 0; j < s.Length; j = j + 2)
                     {
@@ -128,7 +130,7 @@ namespace SonyVideoClient
             }
             catch (WebException e)
             {
-                if (e.Status == WebExceptionStatus.Timeout || e.Status == WebExceptionStatus.ConnectFailure)
+                if (e.Status != WebExceptionStatus.ProtocolError)
                 {
                     webResponse = e.Response;
                     return false;
@@ -136,11 +138,11 @@ namespace SonyVideoClient
                 else if (e.Status == WebExceptionStatus.ProtocolError)
                 {
                     webResponse = e.Response;
+                    webResponse.Close();
                     return false;
                 }
             }
-            // Exception statuses other than timeout, connect failure or protocol error fall
-            // through with httpResponse still null.
+            // Every failure has returned above.
             httpResponse.Close();
 
             return true;

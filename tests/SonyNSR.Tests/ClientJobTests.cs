@@ -125,6 +125,16 @@ namespace SonyNSR.Tests
 		}
 
 		[Fact]
+		public void SignInTakesAPlainAnswerAndFailsWithoutAnAnswer()
+		{
+			string address = NewAddress();
+			WebClientSupport web = new WebClientSupport { Username = "admin", Password = "secret" };
+
+			Assert.True(web.Request("/iobox/status", address, WebServer(address, Ok, Ok)));
+			Assert.False(web.Request("/iobox/status", address, WebServer(address, Challenge, Unanswered)));
+		}
+
+		[Fact]
 		public void CameraEditorPreviewsTheCameraAndFollowsItsNumber()
 		{
 			SonyCameraEditor editor = (SonyCameraEditor)new SonyCameraClientComponent().ClientComponentEditUI;
@@ -201,6 +211,9 @@ namespace SonyNSR.Tests
 			rate.SelectedIndex = 0;
 			Assert.Contains("Playback x0.5", recorded.Text);
 			Field<Button>(viewer, "reverse").PerformClick();
+			Assert.Contains("Playback x-0.5", recorded.Text);
+			Field<Button>(viewer, "pauseBtn").PerformClick();
+			Field<Button>(viewer, "playBtn").PerformClick();
 			Assert.Contains("Playback x-0.5", recorded.Text);
 			rate.SelectedIndex = 3;
 			Assert.Contains("Playback x-3", recorded.Text);
