@@ -128,6 +128,25 @@ namespace PririLia
 
 		public void Dispose()
 		{
+			// Lock the object so no other threads can have access.
+			Monitor.Enter(this);
+			try
+			{
+				// Unadvise each sink still in our list and release the connection point, as removing the last delegate does.
+				if (m_ConnectionPoint != null)
+				{
+					foreach (_DEvdelixSonyNSRVideoEvents_SinkHelper aSinkHelper in m_aEventSinkHelpers)
+						m_ConnectionPoint.Unadvise(aSinkHelper.m_dwCookie);
+					Marshal.ReleaseComObject(m_ConnectionPoint);
+					m_ConnectionPoint = null;
+					m_aEventSinkHelpers = null;
+				}
+			}
+			finally
+			{
+				// Release the lock.
+				Monitor.Exit(this);
+			}
 			GC.SuppressFinalize(this);
 		
 		}
