@@ -128,8 +128,7 @@ namespace SonyNSR.Tests
 			// The host clears the cameras' alarm state, and the driver marks the video-lost camera again.
 			Assert.True(WaitFor(() => !Stored(_server).Online && Stored(_lobby).VideoCameraAlarm == VideoCameraAlarm.Normal && Stored(_door).Videoloss, 20));
 
-			NsrRecorder recorder = new NsrRecorder(_address, port, "admin", "secret", new string[0]);
-			recorder.Start();
+			NsrRecorder recorder = StartRecorder(_address, port);
 			Assert.True(WaitFor(() => Stored(_server).Online, 20));
 			recorder.SendAlarm(Motion(_lobby, 1));
 			Assert.True(WaitFor(() => Stored(_lobby).VideoCameraAlarm == VideoCameraAlarm.Alarm));
@@ -187,8 +186,7 @@ namespace SonyNSR.Tests
 			Pump(3);
 			Assert.False(Stored(_server).Online);
 
-			NsrRecorder recorder = new NsrRecorder(_address, port, "admin", "secret", new string[0]);
-			recorder.Start();
+			NsrRecorder recorder = StartRecorder(_address, port);
 			Assert.True(WaitFor(() => Stored(_server).Online, 20));
 			recorder.SendAlarm(VideoLoss(2, 1));
 			Assert.True(WaitFor(() => Stored(_door).Videoloss));
