@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace PririLia
 {
-	// Provide the implementation of th _DEvdelixSonyNSRVideoEvents_Event interface as private so it won't be exposed.
+	// Provide the implementation of the _DEvdelixSonyNSRVideoEvents_Event interface as private so it won't be exposed.
 	[ClassInterface(ClassInterfaceType.None)]
 	internal sealed class _DEvdelixSonyNSRVideoEvents_EventProvider : _DEvdelixSonyNSRVideoEvents_Event, IDisposable
 	{
@@ -118,7 +118,7 @@ namespace PririLia
 			IConnectionPoint aConnectionPoint = null;
 
 			// Find the connection point and attach this event provider to it.
-			System.Guid aGuid = new Guid(0x215F9B5B, (short)0x458B, (short)0x4994, 0xAF, 0xDE, 0xBD, 0x0F, 0xE2, 0xA2, 0xDD, 0x4C);
+			System.Guid aGuid = new Guid(0x215F9B5B, 0x458B, 0x4994, 0xAF, 0xDE, 0xBD, 0x0F, 0xE2, 0xA2, 0xDD, 0x4C);
 			m_ConnectionPointContainer.FindConnectionPoint(ref aGuid, out aConnectionPoint);	
 			m_ConnectionPoint = aConnectionPoint;
 
