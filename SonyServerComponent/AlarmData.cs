@@ -65,14 +65,14 @@ namespace SonyServerComponent
 				if (rc)
 				{
 					// the IOPinName should consist of something like "VMF-SS-PRES"
-					int ii = IOPinName.IndexOf('-');
-					if (ii != -1)
+					int dash = IOPinName.IndexOf('-');
+					if (dash != -1)
 					{
 						// The parts before and after the dash, without spaces, so "VMF-SS-PRES"
 						// gives "VMF" and VMFName "SS-PRES"; this getter also overwrites ServerName
 						// on every read.
-						ServerName = IOPinName.Substring(0, ii).Trim();
-						VMFName = IOPinName.Substring(ii+1, IOPinName.Length-ii-1).Trim();
+						ServerName = IOPinName.Substring(0, dash).Trim();
+						VMFName = IOPinName.Substring(dash+1, IOPinName.Length-dash-1).Trim();
 					}
 				}
 				return rc;
@@ -211,7 +211,7 @@ namespace SonyServerComponent
 
             // If parameter cannot be cast to NSRAlarm return false.
             NSRAlarm p = obj as NSRAlarm;
-            if ((System.Object)p == null)
+            if (p == null)
             {
                 return false;
             }
@@ -239,7 +239,7 @@ namespace SonyServerComponent
         public bool Equals(NSRAlarm alarm)
         {
             // If parameter is null, return false.
-            if ((Object)alarm == null)
+            if (alarm == null)
             {
                 return false;
             }

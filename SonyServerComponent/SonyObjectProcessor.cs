@@ -85,17 +85,17 @@ namespace SonyServerComponent
                 _serverControls.Add(server.ObjectID, webRequest);
             }
 
-            bool GetXML = webRequest.Request("/iobox/status", server.IPAddress, server.RemotePort);
+            bool polled = webRequest.Request("/iobox/status", server.IPAddress, server.RemotePort);
 
             // After a failed poll no alarm stream is known to be open, so the next poll starts
             // afresh and opens one.
-            if (!GetXML)
+            if (!polled)
             {
                 webRequest.HTTPData = null;
                 _serverControls.Remove(server.ObjectID);
             }
 
-            return GetXML;
+            return polled;
         }       
 
         /// <summary>
@@ -221,27 +221,26 @@ namespace SonyServerComponent
         /// <summary>
         /// This method which used to parse the NSR's alarm data as per the format specified by Sony.
         /// </summary>
-        private List<AlarmData> ParseAlarm(string main)
+        private List<AlarmData> ParseAlarm(string package)
         {
             //This is used to split the package of alarms sent by the NSR. Each package consists of 100 alarms
-            string xmlAlarm = main;
             // Each line of the package is one XML alarm. A "\r\n" pair yields an empty piece
             // between the two characters, and those are skipped below.
-            string[] response = xmlAlarm.Split(new char[] { '\r', '\n' });
+            string[] lines = package.Split(new char[] { '\r', '\n' });
 
             List<AlarmData> alarms = new List<AlarmData>();
 
             //This parses each of the alarms and its data from the NSR.            
-            foreach (string x in response)
+            foreach (string line in lines)
             {
-                if (!string.IsNullOrEmpty(x))
+                if (!string.IsNullOrEmpty(line))
                 {
                     AlarmData alarm = new AlarmData();
                 
                     XmlDocument alarmXML = new XmlDocument();
                     // LoadXml throws on a line that is not well-formed XML. Nothing in this method
                     // catches it, so parsing of the whole package stops there.
-                    alarmXML.LoadXml(x);
+                    alarmXML.LoadXml(line);
 
                     //This loads the root object of the XML to get the required nodes  
                     XmlNode iobox = alarmXML.ChildNodes[0];
@@ -333,10 +332,10 @@ namespace SonyServerComponent
 
                                 if (rawdata != null)
                                 {
-                                    int cam = Convert.ToInt32(rawdata.InnerText);
+                                    int raw = Convert.ToInt32(rawdata.InnerText);
 
                                     //The value supplied as the alarm is masked with 0x00ffff00 and the result is shifted by 8 bits to drop the low byte. The result of which gives us the Camera ID
-                                    if (cam == 0)
+                                    if (raw == 0)
                                     {
                                         // A System Alert with rawdata 0 names no camera, so the
                                         // line is skipped entirely and no alarm is added for it.
@@ -348,7 +347,7 @@ namespace SonyServerComponent
                                         // example, rawdata 1280 is 0x500, and (0x500 & 0x00ffff00)
                                         // >> 8 gives camera 5. The low byte and the top byte are
                                         // discarded.
-                                        alarm.CameraId = (0x00ffff00 & cam) >> 8;
+                                        alarm.CameraId = (0x00ffff00 & raw) >> 8;
                                     }
                                 }
                             }

@@ -81,19 +81,19 @@ namespace SonyServerComponent
 
             // base URL for the request
             string url = String.Format("http://{0}:{1}{2}", address, port, URI);
-			ServicePoint mspServicePoint = ServicePointManager.FindServicePoint(new Uri(url));
+			ServicePoint servicePoint = ServicePointManager.FindServicePoint(new Uri(url));
 			// These settings are process-wide and affect every HTTP request in the application,
 			// not only this server.
 			ServicePointManager.DefaultConnectionLimit = 10;
 			ServicePointManager.MaxServicePointIdleTime = 10000;
-            mspServicePoint.ConnectionLimit = 50;
+            servicePoint.ConnectionLimit = 50;
 
-            HttpWebRequest _UnauthorizedRequest = (HttpWebRequest)WebRequest.Create(url);
-			_UnauthorizedRequest.Method = "GET";
+            HttpWebRequest unauthorizedRequest = (HttpWebRequest)WebRequest.Create(url);
+			unauthorizedRequest.Method = "GET";
 			// PollPeriod is in seconds and must exceed 5; a PollPeriod of 30 gives a 25000 ms
 			// timeout, while 5 or less gives zero or a negative value.
-			_UnauthorizedRequest.Timeout = (PollPeriod - 5) * 1000;
-            _UnauthorizedRequest.KeepAlive = false;
+			unauthorizedRequest.Timeout = (PollPeriod - 5) * 1000;
+            unauthorizedRequest.KeepAlive = false;
 
             // Create an unauthorized request
 
@@ -104,7 +104,7 @@ namespace SonyServerComponent
 
                 // This first request carries no credentials; it exists only to draw a 401 whose
                 // WWW-Authenticate header holds the realm, nonce and opaque values.
-                webResponse = (HttpWebResponse)_UnauthorizedRequest.GetResponse();
+                webResponse = (HttpWebResponse)unauthorizedRequest.GetResponse();
                 _response = webResponse;
             }
             catch (WebException e)
@@ -316,7 +316,7 @@ namespace SonyServerComponent
                 // Start reading the response
                 _ResponseStream.BeginRead(rs.BufferRead,
                                           0,
-                                          4098,
+                                          _MaxBytesToRead,
                                           new AsyncCallback(StreamReadReadyCallback),
                                           rs);
             }
@@ -367,16 +367,14 @@ namespace SonyServerComponent
 
                     // ASCII decoding turns any byte above 127 into '?', and a multi-byte sequence
                     // split across reads is passed on in pieces.
-                    string str1 = _enc.GetString(buf);
-
                     if (HTTPData != null)
-                        HTTPData(str1);
+                        HTTPData(_enc.GetString(buf));
 
                     Trace.WriteIf(SonyTraceSwitch.TraceVerbose, string.Format(CultureInfo.InvariantCulture, "Making a second asynchronous call."));
                     // Call the second asynchronous reading the rest of the data
                     _ResponseStream.BeginRead(rs.BufferRead,
                                               0,
-                                              4098,
+                                              _MaxBytesToRead,
                                               new AsyncCallback(StreamReadReadyCallback),
                                               rs);
                 }
@@ -415,7 +413,6 @@ namespace SonyServerComponent
             string toDigest;
             string digest1;
             string digest2;
-            string finalDigest;
 
             // Create first digest
             toDigest = string.Format("{0}:{1}:{2}", data.Username, data.Realm, data.Password);
@@ -428,9 +425,7 @@ namespace SonyServerComponent
 
             // Creating final digest
             toDigest = string.Format("{0}:{1}:{2}:{3}:{4}:{5}", digest1, data.Nonce, data.NC, data.CNonce, data.QOP, digest2);
-            finalDigest = HexStr(md5.ComputeHash(Encoding.ASCII.GetBytes(toDigest)));
-
-            return finalDigest;
+            return HexStr(md5.ComputeHash(Encoding.ASCII.GetBytes(toDigest)));
         }
 
         // Converting byte array to string.
@@ -450,9 +445,7 @@ namespace SonyServerComponent
                 c[++j] = (char)((b > 9) ? b + 0x37 : b + 0x30);
                 j++;
             }
-            string flag;
-            flag = new string(c);
-            return flag.ToLower();
+            return new string(c).ToLower();
         }
 
         public HTTPData HTTPData
