@@ -153,12 +153,12 @@ namespace SonyObjects
         }
 
         /// <summary>
-        /// totalCameras is written before base.Initialize so base setup sees the limit of 0x3e8,
-        /// that is 1000 cameras; setting it afterwards would leave setup using the earlier value.
+        /// totalCameras is written before base.Initialize so base setup sees the limit of 1000
+        /// cameras; setting it afterwards would leave setup using the earlier value.
         /// </summary>
         protected override void Initialize(bool loadContainer)
         {
-            base.totalCameras = 0x3e8;
+            base.totalCameras = 1000;
             base.Initialize(loadContainer);
         }
     }

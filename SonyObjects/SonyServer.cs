@@ -31,27 +31,26 @@ namespace SonyObjects
 
         /// <summary>
         /// Unlike the other overrides, this reads the property bag directly; a missing value yields
-        /// int.MinValue, not 0, so callers can tell "never stored" from a real port. Default 0x1f91
-        /// is 8081.
+        /// int.MinValue, not 0, so callers can tell "never stored" from a real port. Default 8081.
         /// </summary>
-        [ControlIntegerRangeValidation(0L, 0x7fffffffL)]
-        [PersistentProperty("RemotePort", DbType.Int32, Nullable=true, IsIndex=false, DefaultValue=0x1f91)]
+        [ControlIntegerRangeValidation(0L, int.MaxValue)]
+        [PersistentProperty("RemotePort", DbType.Int32, Nullable=true, IsIndex=false, DefaultValue=8081)]
         [ToolTipText(typeof(SonyObjects.SonyServer), "SonyServerRemotePortToolTipText")]
         [UserSelectable(UserSelectableParams.ClientConfigurable)]
         public override int RemotePort
         {
             get
             {
-                object obj2 = this["RemotePort"];
+                object stored = this["RemotePort"];
                 // Null means the key holds nothing, as for a column stored as NULL; casting null
                 // to int would throw, hence the sentinel.
-                if (obj2 == null)
+                if (stored == null)
                 {
                     return int.MinValue;
                 }
                 // Unboxing needs the stored object to be exactly an int; any other boxed numeric
                 // type throws here.
-                return (int) obj2;
+                return (int) stored;
             }
             set
             {
@@ -65,7 +64,7 @@ namespace SonyObjects
         /// </summary>
         [ToolTipText(typeof(SonyObjects.SonyServer), "SonyServerAlarmPortToolTipText")]
         [PersistentProperty("AlarmPort", DbType.Int32, Nullable=true, IsIndex=false, DefaultValue=5003)]
-        [ControlIntegerRangeValidation(0L, 0x7fffffffL)]
+        [ControlIntegerRangeValidation(0L, int.MaxValue)]
         [UserSelectable(UserSelectableParams.ClientConfigurable)]
         public override int AlarmPort
         {
@@ -137,12 +136,12 @@ namespace SonyObjects
         }
 
         /// <summary>
-        /// Default 0x1389 is 5001; the range check allows 0 to int.MaxValue, wider than a TCP port,
+        /// Default 5001; the range check allows 0 to int.MaxValue, wider than a TCP port,
         /// so values above 65535 pass validation here.
         /// </summary>
         [ToolTipText(typeof(SonyObjects.SonyServer), "SonyServerLivePortToolTipText")]
-        [ControlIntegerRangeValidation(0L, 0x7fffffffL)]
-        [PersistentProperty("LivePort", DbType.Int32, Nullable=true, IsIndex=false, DefaultValue=0x1389)]
+        [ControlIntegerRangeValidation(0L, int.MaxValue)]
+        [PersistentProperty("LivePort", DbType.Int32, Nullable=true, IsIndex=false, DefaultValue=5001)]
         [UserSelectable(UserSelectableParams.ClientConfigurable)]
         public override int LivePort
         {
@@ -161,7 +160,7 @@ namespace SonyObjects
         /// text box.
         /// </summary>
         [UserSelectable(UserSelectableParams.Administration)]
-        [ControlIntegerRangeValidation(0L, 0x7fffffffL)]
+        [ControlIntegerRangeValidation(0L, int.MaxValue)]
         [PersistentProperty("PollPeriod", DbType.Int32, Nullable=true, IsIndex=false, DefaultValue=100)]
         [UserInterfaceProperty(ControlType="SoftwareHouse.CrossFire.Client.ClientComponentsFramework.ControlLibrary.TextBox", QuickSearch=false)]
         [ToolTipText(typeof(SonyObjects.SonyServer), "SonyServerPollPeriodToolTipText")]
@@ -196,7 +195,7 @@ namespace SonyObjects
         /// <summary>
         /// Enum persisted as Int32 with default 0, so enum member 0 is what a new record gets.
         /// </summary>
-        [ControlIntegerRangeValidation(0L, 0x7fffffffL)]
+        [ControlIntegerRangeValidation(0L, int.MaxValue)]
         [PersistentProperty("AdjustFrameRate", DbType.Int32, Nullable=true, IsIndex=false, DefaultValue=0)]
         [UserSelectable(UserSelectableParams.CommissioningConfig)]
         public override AdjustFrameRateEnum AdjustFrameRate
@@ -254,7 +253,7 @@ namespace SonyObjects
         /// Default 10; the range rule rejects negative delays.
         /// </summary>
         [UserSelectable(UserSelectableParams.CommissioningConfig)]
-        [ControlIntegerRangeValidation(0L, 0x7fffffffL)]
+        [ControlIntegerRangeValidation(0L, int.MaxValue)]
         [PersistentProperty("CommFailDelay", DbType.Int32, Nullable=true, IsIndex=false, DefaultValue=10)]
         public override int CommFailDelay
         {
@@ -323,7 +322,7 @@ namespace SonyObjects
         /// <summary>
         /// Default 0; any value from 0 to int.MaxValue passes validation.
         /// </summary>
-        [ControlIntegerRangeValidation(0L, 0x7fffffffL)]
+        [ControlIntegerRangeValidation(0L, int.MaxValue)]
         [PersistentProperty("TimeSyncAt", DbType.Int32, Nullable=true, IsIndex=false, DefaultValue=0)]
         [UserSelectable(UserSelectableParams.CommissioningConfig)]
         public override int TimeSyncAt
