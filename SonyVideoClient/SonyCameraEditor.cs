@@ -35,13 +35,10 @@ namespace SonyVideoClient
         {
            
             _camera = this.DataObject as VideoCamera;
-            int serverID = _camera.ServerID;
-            _server = ClientServerConnection.Instance.FindObject(typeof(SonyObjects.SonyServer), serverID) as VideoServer;
+            _server = ClientServerConnection.Instance.FindObject(typeof(SonyObjects.SonyServer), _camera.ServerID) as VideoServer;
             if (_server != null)
             {
-                string ip = _server.IPAddress;
-                int port = _server.RemotePort;
-                _result = _info.GetResult(ip, port);
+                _result = _info.GetResult(_server.IPAddress, _server.RemotePort);
                 if (_result != -1)
                 {
                     int channelNo = Convert.ToInt32(this.numberNUpDn.Value);

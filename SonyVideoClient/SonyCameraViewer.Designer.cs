@@ -70,7 +70,7 @@ namespace SonyVideoClient
             resources.ApplyResources(this.axKapSonyNSRVideorec1, "axKapSonyNSRVideorec1");
             this.axKapSonyNSRVideorec1.Name = "axKapSonyNSRVideorec1";
             this.axKapSonyNSRVideorec1.OcxState = ((System.Windows.Forms.AxHost.State)(resources.GetObject("axKapSonyNSRVideorec1.OcxState")));
-            this.axKapSonyNSRVideorec1.NewFrame += new AxPririLia._DKapSonyNSRVideoEvents_NewFrameEventHandler(this.axKapSonyNSRVideo1_NewFrame);
+            this.axKapSonyNSRVideorec1.NewFrame += new AxPririLia._DKapSonyNSRVideoEvents_NewFrameEventHandler(this.axKapSonyNSRVideorec1_NewFrame);
             // 
             // reverse
             // 

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Collections;
 using SonyObjects;
 using AxPririLia;
+using PririLia;
 
 using SoftwareHouse.CrossFire.Common.VideoObjects;
 using SoftwareHouse.CrossFire.Common.VideoObjectDefinitions;
@@ -236,7 +237,7 @@ namespace SonyVideoClient
         /// <summary>
         /// The designer wires this to the NewFrame event of axKapSonyNSRVideorec1.
         /// </summary>
-        private void axKapSonyNSRVideo1_NewFrame(object sender, AxPririLia._DKapSonyNSRVideoEvents_NewFrameEvent e)
+        private void axKapSonyNSRVideorec1_NewFrame(object sender, AxPririLia._DKapSonyNSRVideoEvents_NewFrameEvent e)
         {
        
             if (_PlaybackMode == false) return;
@@ -352,8 +353,7 @@ namespace SonyVideoClient
             // If the file name is not an empty string open it for saving.
             if (saveFileDialog1.FileName != "")
             {
-                System.IO.FileStream fs =
-                    (System.IO.FileStream)saveFileDialog1.OpenFile();
+                System.IO.Stream fs = saveFileDialog1.OpenFile();
                 
                 int nIndex = saveFileDialog1.FilterIndex;     
                 
@@ -372,32 +372,32 @@ namespace SonyVideoClient
         {
             if (this._Paused == false)
             {
-                float Arate;
+                float speed;
                 if (_forward)
                 {
                     if (rateDropDown.SelectedIndex == 0)
                     {
-                        Arate = .5f;
+                        speed = .5f;
                     }
                     else
                     {
-                        Arate = this.rateDropDown.SelectedIndex;
+                        speed = this.rateDropDown.SelectedIndex;
                     }
                 }
                 else
                 {
                     if (rateDropDown.SelectedIndex == 0)
                     {
-                        Arate = -.5f;
+                        speed = -.5f;
                     }
                     else
                     {
-                        Arate = -this.rateDropDown.SelectedIndex;
+                        speed = -this.rateDropDown.SelectedIndex;
                     }
 
 
                 }
-                this.axKapSonyNSRVideorec1.PlaybackSpeed(Arate);
+                this.axKapSonyNSRVideorec1.PlaybackSpeed(speed);
             }
         }
 
@@ -426,7 +426,7 @@ namespace SonyVideoClient
                    
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                 _reverse =false;
                 _forward = true;
@@ -457,7 +457,7 @@ namespace SonyVideoClient
                    
                 }
             }
-            catch (Exception exc)
+            catch (Exception)
             {
                  this._forward=true;
             }
@@ -514,12 +514,12 @@ namespace SonyVideoClient
             Int32 result;
             if (preset.PresetValue.ToString() == "0")
             {
-                this.axKapSonyNSRVideolive2.ControlPTZ((short)(4), (short)(0));
+                this.axKapSonyNSRVideolive2.ControlPTZ((short)PTZ_COMMAND._ControlStop, 0);
             }
             else
             {
                 result = Convert.ToInt32(preset.PresetValue);
-                this.axKapSonyNSRVideolive2.ControlPTZ((short)(5), Convert.ToInt16(result - 1));
+                this.axKapSonyNSRVideolive2.ControlPTZ(5, Convert.ToInt16(result - 1));
             }
 
         }
@@ -533,7 +533,7 @@ namespace SonyVideoClient
         {
             try
             {
-                this.axKapSonyNSRVideolive2.ControlPTZ((Int16)(1), (Int16)(75));
+                this.axKapSonyNSRVideolive2.ControlPTZ((short)PTZ_COMMAND._ControlTilt, 75);
                 base.StartTiltUp();
             }
             catch (Exception)
@@ -547,7 +547,7 @@ namespace SonyVideoClient
         {
             try
             {
-                this.axKapSonyNSRVideolive2.ControlPTZ((Int16)(1), (Int16)(-75));
+                this.axKapSonyNSRVideolive2.ControlPTZ((short)PTZ_COMMAND._ControlTilt, -75);
                 base.StartTiltDown();
             }
             catch (Exception)
@@ -561,7 +561,7 @@ namespace SonyVideoClient
         {
             try
             {
-                this.axKapSonyNSRVideolive2.ControlPTZ((Int16)(4), (Int16)(0));
+                this.axKapSonyNSRVideolive2.ControlPTZ((short)PTZ_COMMAND._ControlStop, 0);
                 base.StopTilt();
             }
             catch (Exception)
@@ -578,7 +578,7 @@ namespace SonyVideoClient
         {
             try
             {
-                this.axKapSonyNSRVideolive2.ControlPTZ((Int16)(0), (Int16)(-75));
+                this.axKapSonyNSRVideolive2.ControlPTZ((short)PTZ_COMMAND._ControlPan, -75);
                 base.StartPanLeft();
             }
             catch (Exception)
@@ -592,7 +592,7 @@ namespace SonyVideoClient
         {
              try
             {
-                this.axKapSonyNSRVideolive2.ControlPTZ((Int16)(0), (Int16)(75));
+                this.axKapSonyNSRVideolive2.ControlPTZ((short)PTZ_COMMAND._ControlPan, 75);
                 base.StartPanRight();
             }
              catch (Exception)
@@ -606,7 +606,7 @@ namespace SonyVideoClient
         {
              try
             {
-                this.axKapSonyNSRVideolive2.ControlPTZ((Int16)(4), (Int16)(0));
+                this.axKapSonyNSRVideolive2.ControlPTZ((short)PTZ_COMMAND._ControlStop, 0);
                 base.StopPan();
             }
              catch (Exception)
@@ -623,7 +623,7 @@ namespace SonyVideoClient
         {
              try
             {
-                this.axKapSonyNSRVideolive2.ControlPTZ((Int16)(2), (Int16)(-75));
+                this.axKapSonyNSRVideolive2.ControlPTZ((short)PTZ_COMMAND._ControlZoom, -75);
                 base.StartZoomIn();
             }
              catch (Exception)
@@ -637,7 +637,7 @@ namespace SonyVideoClient
         {
          try
             {
-                this.axKapSonyNSRVideolive2.ControlPTZ((Int16)(2), (Int16)(75));
+                this.axKapSonyNSRVideolive2.ControlPTZ((short)PTZ_COMMAND._ControlZoom, 75);
                 base.StartZoomOut();
             }
          catch (Exception)
@@ -651,7 +651,7 @@ namespace SonyVideoClient
         {
              try
             {
-                this.axKapSonyNSRVideolive2.ControlPTZ((Int16)(4), (Int16)(0));
+                this.axKapSonyNSRVideolive2.ControlPTZ((short)PTZ_COMMAND._ControlStop, 0);
                 base.StopZoom();
             }
              catch (Exception)

@@ -81,17 +81,17 @@ namespace SonyVideoClient
             {
                 if (webResponse.Headers.Keys[i].CompareTo("WWW-Authenticate") == 0)
                 {
-                    string h = webResponse.Headers[i];
+                    string auth = webResponse.Headers[i];
                     // Each name and its value, quoted or not, so names and values alternate; a
                     // quoted value may hold "=" or ", ".
-                    string[] s = Regex.Matches(h, "(?:^|, )([^=]+)=(\"[^\"]*\"|[^,]*)").Cast<Match>().SelectMany(match => new string[] { match.Groups[1].Value, match.Groups[2].Value }).ToArray();
-                    string dotCheck = @"""\";
-                    for (int j = 0; j < s.Length; j = j + 2)
+                    string[] values = Regex.Matches(auth, "(?:^|, )([^=]+)=(\"[^\"]*\"|[^,]*)").Cast<Match>().SelectMany(match => new string[] { match.Groups[1].Value, match.Groups[2].Value }).ToArray();
+                    string toTrim = @"""\";
+                    for (int j = 0; j < values.Length; j = j + 2)
                     {
-                        switch (s[j])
+                        switch (values[j])
                         {
                             case "Digest realm":
-                                _EncryptionData.Realm = s[j + 1].Trim(dotCheck.ToCharArray());
+                                _EncryptionData.Realm = values[j + 1].Trim(toTrim.ToCharArray());
                                 break;
                             case "qop":
                                 // Only "auth" is ever used, whatever qop options the server lists,
@@ -99,10 +99,10 @@ namespace SonyVideoClient
                                 _EncryptionData.QOP = "auth";
                                 break;
                             case "nonce":
-                                _EncryptionData.Nonce = s[j + 1].Trim(dotCheck.ToCharArray());
+                                _EncryptionData.Nonce = values[j + 1].Trim(toTrim.ToCharArray());
                                 break;
                             case "opaque":
-                                _EncryptionData.Opaque = s[j + 1].Trim(dotCheck.ToCharArray());
+                                _EncryptionData.Opaque = values[j + 1].Trim(toTrim.ToCharArray());
                                 break;
                         }
                     }
@@ -118,11 +118,10 @@ namespace SonyVideoClient
 
             // The header repeats qop and nc as literals; they must match the QOP and NC values
             // hashed in CalculateDigest or the server rejects the response.
-            string test = string.Format("Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", response=\"{4}\", opaque=\"{5}\", qop=auth, nc=00000001, cnonce=\"{6}\"",
+            string authString = string.Format("Digest username=\"{0}\", realm=\"{1}\", nonce=\"{2}\", uri=\"{3}\", response=\"{4}\", opaque=\"{5}\", qop=auth, nc=00000001, cnonce=\"{6}\"",
                                             Username, _EncryptionData.Realm, _EncryptionData.Nonce, _EncryptionData.URI, digest, _EncryptionData.Opaque, _EncryptionData.CNonce);
 
-            _AuthorizedRequest.Headers.Set(HttpRequestHeader.Authorization, test);
-            _AuthorizedRequest.Headers.ToString();
+            _AuthorizedRequest.Headers.Set(HttpRequestHeader.Authorization, authString);
 
             try
             {
@@ -163,11 +162,9 @@ namespace SonyVideoClient
             string HA2 = "GET" + ":" + data.URI;
             string HA2_hex = HexStr(md5.ComputeHash(Encoding.ASCII.GetBytes(HA2)));
 
-            string HapasswordHex = string.Format("{0}:{1}:{2}:{3}:{4}:{5}", HA1, data.Nonce, data.NC, data.CNonce, data.QOP, HA2_hex);
+            string toDigest = string.Format("{0}:{1}:{2}:{3}:{4}:{5}", HA1, data.Nonce, data.NC, data.CNonce, data.QOP, HA2_hex);
 
-            string digest = HexStr(md5.ComputeHash(Encoding.ASCII.GetBytes(HapasswordHex)));
-
-            return digest;
+            return HexStr(md5.ComputeHash(Encoding.ASCII.GetBytes(toDigest)));
         }
 
         /// <summary>
@@ -200,8 +197,7 @@ namespace SonyVideoClient
                 charData[++i] = (char) ((b>9) ? b+'7' : b+'0');
                 j++; i++;
             }
-            string hex = new string (charData);
-            return hex.ToLower();
+            return new string(charData).ToLower();
         }
 
         #region Properties

@@ -43,9 +43,7 @@ namespace SonyVideoClient
 
             // Success means the authorized request to this path got a non-error reply; a wrong
             // password shows up as false, not as an exception.
-            bool success = web.Request("/iobox/status", _server.IPAddress, _server.RemotePort);
-
-            return success;
+            return web.Request("/iobox/status", _server.IPAddress, _server.RemotePort);
         }
 
         protected override IList<SharedVideoCamera> GetAllCameras()

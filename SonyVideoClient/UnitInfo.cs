@@ -75,18 +75,17 @@ namespace SonyVideoClient
 
             // Uses the connection number from the last GetResult call, so connect first; before
             // any connect it is 0.
-            int camera_count =  this.axKapSonyNSRVideo1.GetNumberOfCameras(_result);
-            // Camera indexes run from 0 to camera_count - 1; a count of zero or less gives an
+            int cameraCount = this.axKapSonyNSRVideo1.GetNumberOfCameras(_result);
+            // Camera indexes run from 0 to cameraCount - 1; a count of zero or less gives an
             // empty list.
-            for (int i = 0; i < camera_count; i++)
+            for (int i = 0; i < cameraCount; i++)
             {
-                string chanel = "";
-                string caption = "";
-                int kind = -1;
-                this.axKapSonyNSRVideo1.GetCameraInfo(_result , i, ref chanel, ref caption, ref kind);
+                string name = "";
+                string type = "";
+                int deviceId = -1;
+                this.axKapSonyNSRVideo1.GetCameraInfo(_result, i, ref name, ref type, ref deviceId);
 
-                CameraInfo cameraInfo = new CameraInfo(_result, chanel, caption, kind);
-                cameras.Add(cameraInfo);
+                cameras.Add(new CameraInfo(_result, name, type, deviceId));
             }
             
             return cameras;
