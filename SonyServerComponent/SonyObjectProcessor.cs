@@ -722,6 +722,6 @@ namespace SonyServerComponent
             }
         }        
 
-        #endregion Alarm Methods
+        #endregion Delegate Methods for HTTP Requests
     }
 }
